@@ -27,10 +27,6 @@ namespace ConsoleApplication3
             DataTable dt = ds.Tables[0];
 
             DataRowCollection drc = dt.Rows;
-            DataColumnCollection dcc = dt.Columns;
-
-            int rowCount = drc.Count;
-            int colCount = dcc.Count;
 
             // Running total of the file being filled; the rule is that it never exceeds 100,000
             // when a file is written.
