@@ -72,14 +72,14 @@ namespace ConsoleApplication3
                                 EmpName = drc[i]["EmpName"].ToString(),
                                 Dept = drc[i]["Dept"].ToString(),
                                 Post = drc[i]["Post"].ToString(),
-                                FactSalary = 50000.00M,
+                                FactSalary = billMoney,
                                 Bank = drc[i]["Bank"].ToString(),
                                 BankNo = drc[i]["BankNo"].ToString()
                             });
                         }
                         // Example: 90000 gives one 50,000 slip and one 40,000 slip; a salary of
                         // exactly 50000 or 100000 adds no remainder slip.
-                        if (salary%50000.00M!=0)//最小单位不值为0的时候添加（为了创造最低票单位）
+                        if (salary%billMoney!=0)//最小单位不值为0的时候添加（为了创造最低票单位）
                         {
                             sList.Add(new Salary
                             {
@@ -87,7 +87,7 @@ namespace ConsoleApplication3
                                 EmpName = drc[i]["EmpName"].ToString(),
                                 Dept = drc[i]["Dept"].ToString(),
                                 Post = drc[i]["Post"].ToString(),
-                                FactSalary = salary % 50000.00M,
+                                FactSalary = salary % billMoney,
                                 Bank = drc[i]["Bank"].ToString(),
                                 BankNo = drc[i]["BankNo"].ToString()
                             });
@@ -112,11 +112,11 @@ namespace ConsoleApplication3
                     {
                         // Over 100,000, each slip is counted alone, so the salary may be split
                         // across several files.
-                        countMoney += 50000.00M;
+                        countMoney += billMoney;
                         if (countMoney > 100000)
                         {
                             CreateTxtFile(GenTxtString(sList), pathList);
-                            countMoney = 50000.00M;
+                            countMoney = billMoney;
                             sList.Clear();
                         }
                         sList.Add(new Salary
@@ -125,22 +125,22 @@ namespace ConsoleApplication3
                             EmpName = drc[i]["EmpName"].ToString(),
                             Dept = drc[i]["Dept"].ToString(),
                             Post = drc[i]["Post"].ToString(),
-                            FactSalary = 50000.00M,
+                            FactSalary = billMoney,
                             Bank = drc[i]["Bank"].ToString(),
                             BankNo = drc[i]["BankNo"].ToString()
                         });
                     }
 
                     //将凑成50000票据的余下工资，作为添加到List集合里面。
-                    if (salary%50000.00M != 0)
+                    if (salary%billMoney != 0)
                     {
                         // Example: 110000 gives two 50,000 slips, each starting its own file, and
                         // a 10,000 remainder that joins the second.
-                        countMoney += salary % 50000.00M;
+                        countMoney += salary % billMoney;
                         if (countMoney > 100000)
                         {
                             CreateTxtFile(GenTxtString(sList), pathList);
-                            countMoney = salary % 50000.00M;
+                            countMoney = salary % billMoney;
                             sList.Clear();
                         }
                         sList.Add(new Salary
@@ -149,7 +149,7 @@ namespace ConsoleApplication3
                             EmpName = drc[i]["EmpName"].ToString(),
                             Dept = drc[i]["Dept"].ToString(),
                             Post = drc[i]["Post"].ToString(),
-                            FactSalary = salary % 50000.00M,
+                            FactSalary = salary % billMoney,
                             Bank = drc[i]["Bank"].ToString(),
                             BankNo = drc[i]["BankNo"].ToString()
                         });
