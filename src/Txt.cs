@@ -134,8 +134,8 @@ namespace ConsoleApplication3
                     //将凑成50000票据的余下工资，作为添加到List集合里面。
                     if (salary%billMoney != 0)
                     {
-                        // Example: 110000 gives two 50,000 slips, each starting its own file, and
-                        // a 10,000 remainder that joins the second.
+                        // Example: 110000 into an empty file gives two 50,000 slips that fill it,
+                        // and a 10,000 remainder that starts the next file.
                         countMoney += salary % billMoney;
                         if (countMoney > 100000)
                         {
