@@ -53,7 +53,7 @@ namespace ConsoleApplication3
                 {
                     // A salary up to 100,000 is moved into a new file whole, so one employee's
                     // slips stay in one file. Example: a file at 24000 plus a salary of 90000 is
-                    // 114000 > 100000, so the current file is written and the new file starts at 90000.
+                    // 114000 > 100000, so the current file is written and the new one starts at 90000.
                     countMoney += salary;
                     //每次准备往sList里面装第一个工资的时候，都要为余下的工资做准备（相当于变换比较值）
                     if (countMoney > 100000)
